@@ -1,0 +1,20 @@
+using UnityEngine;
+using Belnolio.Panels;
+
+/// <summary>
+/// Ends the game whenever the menu opens.
+/// </summary>
+public class MenuPanel : WooPanel
+{
+	private GameManager gameManager;
+
+	private void OnOpen()
+	{
+		gameManager.EndGame();
+	}
+
+	public void OnStartGameClick()
+	{
+		PanelManager.Open<GamePanel>();
+	}
+}

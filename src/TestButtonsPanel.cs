@@ -1,0 +1,30 @@
+using UnityEngine;
+using Belnolio.Panels;
+
+public class TestButtonsPanel : WooPanel
+{
+	private void OnInit()
+	{
+		
+	}
+
+	private void OnOpen()
+	{
+	}
+
+	private void OnOpenEnd()
+	{
+	}
+
+	private void OnClose()
+	{
+	}
+
+	private void OnCloseEnd()
+	{
+	}
+
+	private void PanelUpdate()
+	{
+	}
+}
