@@ -12,7 +12,7 @@ public class Processor
 	public static void RunCommand (string predicate, string command, string args, bool debug = false)
 	{
 		Process proc = new Process ();
-		ProcessStartInfo procStartInfo = new ProcessStartInfo () {
+		ProcessStartInfo procStartInfo = new ProcessStartInfo (predicate, command + " " + args) {
 			UseShellExecute = false,
 			CreateNoWindow = false,
 			RedirectStandardOutput = true,
@@ -33,6 +33,10 @@ public class Processor
 				Console.WriteLine ("Console: " + output);
 				Console.ReadLine ();
 			}
+		} else {
+			proc.BeginOutputReadLine ();
+			proc.BeginErrorReadLine ();
+			proc.WaitForExit ();
 		}
 	}
 }

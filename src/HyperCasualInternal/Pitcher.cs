@@ -1,3 +1,4 @@
+using System.IO;
 using UnityEngine;
 
 namespace HyperCasualInternal
@@ -9,6 +10,11 @@ namespace HyperCasualInternal
     {
         public void CreatePitchedCopies(string filePath, int pitchStep, int quantity)
         {
+            for (int i = 1; i <= quantity; i++)
+            {
+                string copyPath = Path.ChangeExtension(filePath, null) + "_" + i * pitchStep + Path.GetExtension(filePath);
+                Processor.RunCommand("sox", "\"" + filePath + "\"", "\"" + copyPath + "\" pitch " + i * pitchStep);
+            }
         }
     }
 }
