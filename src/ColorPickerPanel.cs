@@ -73,7 +73,7 @@ public class ColorPickerPanel : WooPanel
 
     public void OnDoneClick()
     {
-
+        Close();
     }
 
     /// <summary>

@@ -76,6 +76,5 @@ public class HapticManager : Singleton<HapticManager>
     /// </summary>
     public void TriggerDefault() => Handheld.Vibrate();
     
-    public void Cancel()
-    {}
+    public void Cancel() => MMVibrationManager.StopAllHaptics();
 }

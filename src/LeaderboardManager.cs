@@ -41,16 +41,18 @@ public class LeaderboardManager : Singleton<LeaderboardManager>
 
     public void AuthenticateToGameCenter()
     {
-        
+        Social.localUser.Authenticate(success => isAuthenticatedToGameCenter = success);
     }
 
     public void ReportScore(long score, string leaderboardID)
     {
+        if (isAuthenticatedToGameCenter)
+            Social.ReportScore(score, leaderboardID, success => Debug.Log("Score reported: " + success));
     }
 
     public void ShowLeaderboard()
     {
-        Debug.Log("Show leaderboard");
+        Social.ShowLeaderboardUI();
     }
 
 }

@@ -125,7 +125,7 @@ public class SkinColorSetterBehaviour : MonoBehaviour
 
     public void SetGradientValue(float normalizedValue)
     {
-
+        ColorChangeSkin(Singleton<SkinsManager>.Instance.ActiveSkin.GetGradient(GraphicCT).Evaluate(normalizedValue));
     }
 
     IEnumerator GradientFunctionEvaluation(Func<float> evaluationFunction, float fixedDeltaTime)
