@@ -6,7 +6,7 @@ using Belnolio.Panels;
 /// </summary>
 public class MenuPanel : WooPanel
 {
-	private GameManager gameManager;
+	private GameManager gameManager => Singleton<GameManager>.Instance;
 
 	private void OnOpen()
 	{
@@ -16,5 +16,6 @@ public class MenuPanel : WooPanel
 	public void OnStartGameClick()
 	{
 		PanelManager.Open<GamePanel>();
+		gameManager.StartGame();
 	}
 }
