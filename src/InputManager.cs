@@ -5,7 +5,9 @@ using Belnolio.Panels;
 public class InputManager : Singleton<InputManager>
 {
 	/// <summary>
-	/// Resolved once, when the singleton instance is constructed.
+	/// Resolved once, when the singleton instance wakes.
 	/// </summary>
-	public InputPanel InputPanel { get; } = PanelManager.GetPanel<InputPanel>();
+	public InputPanel InputPanel { get; private set; }
+
+	private void Awake() => InputPanel = PanelManager.GetPanel<InputPanel>();
 }

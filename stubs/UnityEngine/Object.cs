@@ -55,8 +55,10 @@ namespace UnityEngine
 
         public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType<T>(false);
 
-        public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object =>
-            EngineHost.SceneComponents(includeInactive).OfType<T>().ToArray();
+        /// <summary>Refused while a component is being constructed, as the engine does: look in Awake or Start.</summary>
+        public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object => GameObject.constructing > 0
+            ? throw new InvalidOperationException("FindObjectsOfType is not allowed to be called from a MonoBehaviour constructor (or instance field initializer), call it in Awake or Start instead.")
+            : EngineHost.SceneComponents(includeInactive).OfType<T>().ToArray();
 
         public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
     }
@@ -66,6 +68,7 @@ namespace UnityEngine
     /// </summary>
     public sealed class GameObject : Object
     {
+        internal static int constructing;
         internal readonly List<Component> components = new List<Component>();
         private bool isActive = true;
 
@@ -104,7 +107,16 @@ namespace UnityEngine
                 if (GetComponent(required.m_Type0) == null)
                     AddComponent(required.m_Type0);
 
-            var component = (Component)Activator.CreateInstance(type);
+            Component component;
+            constructing++;
+            try
+            {
+                component = (Component)Activator.CreateInstance(type);
+            }
+            finally
+            {
+                constructing--;
+            }
             component.owner = this;
             components.Add(component);
             EngineHost.FillSerializedFields(component, 0);
