@@ -130,9 +130,9 @@ public class LevelManager : Singleton<LevelManager>
 	{
 		float progress = 0f;
 
-		// Level 1 needs no progress, so the sum starts at level 2's requirement. The backing field
+		// Each level below the target adds its own requirement. The backing field
 		// is written directly, so nothing is saved and no events fire.
-		for (int i = 2; i <= levelNumber; i++)
+		for (int i = 1; i < levelNumber; i++)
 		{
 			progress += GetLevelProgressRequirement(i).RequiredProgress;
 			Debug.Log($"Level {i}: {GetLevelProgressRequirement(i).RequiredProgress}");

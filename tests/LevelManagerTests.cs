@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using TMPro;
 using UnityEngine;
 using Xunit;
 
@@ -27,5 +28,48 @@ public class LevelManagerTests : SceneTest
 
         EngineHost.Unload();
         Assert.Equal(2, NewLevelManager().Level);
+    }
+
+    [Fact]
+    public void ProgressHoldsAtTheThresholdAndPreviousLevelStopsAtLevelOne()
+    {
+        LevelManager levelManager = NewLevelManager();
+        int reached = 0;
+        levelManager.OnRequiredProgressReached.AddListener(() => reached++);
+
+        levelManager.AddProgress(12f);
+        levelManager.AddProgress(5f);
+        Assert.Equal((1, 10f, 1), (levelManager.Level, levelManager.Progress, reached));
+
+        levelManager.GoToNextLevel();
+        levelManager.AddProgress(4f);
+        levelManager.GoToPreviousLevel();
+        Assert.Equal((1, 0f), (levelManager.Level, levelManager.Progress));
+
+        levelManager.AddProgress(4f);
+        levelManager.GoToPreviousLevel();
+        Assert.Equal((1, 0f), (levelManager.Level, levelManager.Progress));
+    }
+
+    [Fact]
+    public void TheLevelFieldGoesToANumberedLevelAtItsStartAndIgnoresOtherText()
+    {
+        LevelManager levelManager = NewLevelManager();
+        var field = new GameObject("Level Field").AddComponent<TMP_InputField>();
+        var edit = Add<ProgressionEditBehaviour>("Progression Edit", ("LevelInputField", field));
+        field.text = "3";
+        EngineHost.Frame(0.1f);
+        Assert.Equal("", field.text);
+
+        field.text = "three";
+        edit.OnGoToLevelClick();
+        Assert.Equal((1, ""), (levelManager.Level, field.text));
+
+        field.text = "3";
+        edit.OnGoToLevelClick();
+        Assert.Equal((3, 20f, ""), (levelManager.Level, levelManager.RequiredProgressForNextLevel, field.text));
+
+        edit.OnPreviousLevelClick();
+        Assert.Equal((2, 10f), (levelManager.Level, levelManager.RequiredProgressForNextLevel));
     }
 }
