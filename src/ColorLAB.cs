@@ -37,9 +37,9 @@ public struct ColorLAB {
     /// </summary>
     public static ColorXYZ RGBtoXYZ(float r, float g, float b) {
         // Linearize the gamma-encoded RGB components
-        r = (r > 0.04045f) ? Mathf.Pow(((r + 0.055f) / 1.055f), 2.2f) : r / 12.92f;
-        g = (g > 0.04045f) ? Mathf.Pow(((g + 0.055f) / 1.055f), 2.2f) : g / 12.92f;
-        b = (b > 0.04045f) ? Mathf.Pow(((b + 0.055f) / 1.055f), 2.2f) : b / 12.92f;
+        r = (r > 0.04045f) ? Mathf.Pow(((r + 0.055f) / 1.055f), 2.4f) : r / 12.92f;
+        g = (g > 0.04045f) ? Mathf.Pow(((g + 0.055f) / 1.055f), 2.4f) : g / 12.92f;
+        b = (b > 0.04045f) ? Mathf.Pow(((b + 0.055f) / 1.055f), 2.4f) : b / 12.92f;
 
         // Observer: 2°, Illuminant: D65
         return new ColorXYZ(
