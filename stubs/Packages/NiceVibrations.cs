@@ -10,11 +10,9 @@ namespace MoreMountains.NiceVibrations
         /// <summary>The haptic being played, or null when none is.</summary>
         public static HapticTypes? Playing { get; private set; }
 
-        public static bool HapticsInitialized { get; private set; }
+        public static void iOSInitializeHaptics() => Debug.Log("[Haptics] initialized");
 
-        public static void iOSInitializeHaptics() => HapticsInitialized = true;
-
-        public static void iOSReleaseHaptics() => HapticsInitialized = false;
+        public static void iOSReleaseHaptics() => Debug.Log("[Haptics] released");
 
         public static void Haptic(HapticTypes type, bool defaultToRegularVibrate = false)
         {
@@ -28,10 +26,6 @@ namespace MoreMountains.NiceVibrations
             Debug.Log("[Haptics] stopped");
         }
 
-        internal static void Reset()
-        {
-            Playing = null;
-            HapticsInitialized = false;
-        }
+        internal static void Reset() => Playing = null;
     }
 }

@@ -368,7 +368,6 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
         public static float time { get; private set; }
         public static float realtimeSinceStartup { get; private set; }
         public static int frameCount { get; private set; }
@@ -377,7 +376,6 @@ namespace UnityEngine
         internal static void Advance(float delta)
         {
             frameCount++;
-            unscaledDeltaTime = delta;
             deltaTime = delta * timeScale;
             time += deltaTime;
             realtimeSinceStartup += delta;
@@ -385,7 +383,7 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            deltaTime = unscaledDeltaTime = time = realtimeSinceStartup = 0f;
+            deltaTime = time = realtimeSinceStartup = 0f;
             frameCount = 0;
             timeScale = 1f;
         }
