@@ -71,6 +71,7 @@ namespace UnityEngine
             RenderSettings.fogColor = Color.gray;
             Input.mousePosition = Vector3.zero;
             Input.touches = new Touch[0];
+            Screen.dpi = 400f;
             Social.Reset();
             Handheld.Vibrations = 0;
             MoreMountains.NiceVibrations.MMVibrationManager.Reset();
