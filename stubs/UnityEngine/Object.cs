@@ -41,8 +41,6 @@ namespace UnityEngine
 
         public override int GetHashCode() => instanceId;
 
-        public override string ToString() => name + " (" + GetType().Name + ")";
-
         public static T Instantiate<T>(T original) where T : Object => (T)EngineHost.Clone(original, null, null, null);
 
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)EngineHost.Clone(original, parent, null, null);
@@ -71,8 +69,6 @@ namespace UnityEngine
         internal static int constructing;
         internal readonly List<Component> components = new List<Component>();
         private bool isActive = true;
-
-        public GameObject() : this("New Game Object") { }
 
         public GameObject(string name, params Type[] components)
         {
