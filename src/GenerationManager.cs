@@ -131,10 +131,10 @@ public class GenerationManager : MonoBehaviour
                 generationSettingsPossibleToGenerate = new List<GenerationSettings>(generationBlock.AlwaysAvailableGenerationSettings.Concat(generationRequirement.GenerationSettings.Where(el => !el.AlwaysAvailable)));
             else
                 generationSettingsPossibleToGenerate = new List<GenerationSettings>(generationRequirement.GenerationSettings);
-            // A setting is dropped when it cannot fit (unless endless) or when fewer than Cooldown
+            // A setting is dropped when it cannot fit or when fewer than Cooldown
             // pieces have been generated since it last appeared. Example: Cooldown 3, last at id
             // 5, so it is eligible again from id 8.
-            generationSettingsPossibleToGenerate = generationSettingsPossibleToGenerate.Where(el => (endlessGeneration || el.Prefab.DistanceInBetween <= distanceLeftToCover) && (!el.GenerationIdInitialized || generationBlock.GenerationId - el.GenerationId >= el.Cooldown)).ToList();
+            generationSettingsPossibleToGenerate = generationSettingsPossibleToGenerate.Where(el => el.Prefab.DistanceInBetween <= distanceLeftToCover && (!el.GenerationIdInitialized || generationBlock.GenerationId - el.GenerationId >= el.Cooldown)).ToList();
 
             //* Random one by chance *//
             float randomGenerationSetting = (float)generationRequirement.Random.NextDouble() * generationSettingsPossibleToGenerate.Sum(el => el.AppearChance);

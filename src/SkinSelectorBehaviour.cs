@@ -48,7 +48,7 @@ public class SkinSelectorBehaviour : MonoBehaviour
 
     public void OnDropdownValueChange(int valueIndex)
     {
-        Singleton<SkinsManager>.Instance.ChangeSkin(Singleton<SkinsManager>.Instance.Skins[valueIndex]);
+        Singleton<SkinsManager>.Instance.ChangeSkin(valueIndex);
 
     }
 

@@ -47,8 +47,9 @@ public class SkinsSerializeManager : Singleton<SkinsSerializeManager>
     public void ResetSkin(int index)
     {
         // The index must already exist in the list. The skin is replaced directly and no
-        // skin-change event is raised.
+        // skin-change event is raised; the skins are then saved.
         Singleton<SkinsManager>.Instance.Skins[index] = LoadSkin(index, true);
+        SaveCurrentSkins();
     }
 
     public void ResetSkins()

@@ -1,15 +1,14 @@
-using System.Collections.Generic;
+using System.Linq;
 using TMPro;
 using UnityEngine;
 using Xunit;
 
 public class LevelManagerTests : SceneTest
 {
-    private static LevelManager NewLevelManager() => Add<LevelManager>("Level Manager", ("LevelProgressRequirements", new List<LevelProgressRequirement>
-    {
-        new LevelProgressRequirement { FromLevel = 1, RequiredProgress = 10f },
-        new LevelProgressRequirement { FromLevel = 3, RequiredProgress = 20f },
-    }));
+    private static LevelManager NewLevelManager() => NewLevelManager((1, 10f), (3, 20f));
+
+    private static LevelManager NewLevelManager(params (int fromLevel, float requiredProgress)[] requirements) => Add<LevelManager>("Level Manager", ("LevelProgressRequirements",
+        requirements.Select(requirement => new LevelProgressRequirement { FromLevel = requirement.fromLevel, RequiredProgress = requirement.requiredProgress }).ToList()));
 
     [Fact]
     public void ProgressPastTheRequirementThenNextLevelMovesOnAndIsKeptAcrossAReload()
@@ -28,6 +27,31 @@ public class LevelManagerTests : SceneTest
 
         EngineHost.Unload();
         Assert.Equal(2, NewLevelManager().Level);
+    }
+
+    [Fact]
+    public void TheOvershootTakenOffAtTheThresholdIsNotSaved()
+    {
+        NewLevelManager((1, 3f)).AddProgress(4f);
+
+        EngineHost.Unload();
+        LevelManager levelManager = NewLevelManager((1, 3f));
+        Assert.Equal((2, 0f), (levelManager.Level, levelManager.GetCurrentProgress()));
+    }
+
+    [Fact]
+    public void ALevelJumpIsKeptAcrossAReloadAndPreviousGoesBackOneLevelAtATime()
+    {
+        NewLevelManager((1, 3f), (2, 5f), (4, 8f)).GoToLevel(5);
+
+        EngineHost.Unload();
+        LevelManager levelManager = NewLevelManager((1, 3f), (2, 5f), (4, 8f));
+        Assert.Equal((5, 21f), (levelManager.Level, levelManager.Progress));
+
+        levelManager.GoToPreviousLevel();
+        Assert.Equal((4, 13f), (levelManager.Level, levelManager.Progress));
+        levelManager.GoToPreviousLevel();
+        Assert.Equal((3, 8f), (levelManager.Level, levelManager.Progress));
     }
 
     [Fact]

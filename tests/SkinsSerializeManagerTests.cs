@@ -45,6 +45,8 @@ public class SkinsSerializeManagerTests : SceneTest
 
         manager.ResetSkin(1);
         Assert.Equal("50 100", Colours());
+        manager = Run(Color.gray);
+        Assert.Equal("50 100", Colours());
         manager.ResetSkins();
         Assert.Equal("0 100", Colours());
 
