@@ -82,6 +82,8 @@ public class CameraEditBehaviour : MonoBehaviour
     /// </summary>
     private void UpdateLayout()
     {
+        isInitialized = false;
+
         // pos
         PosXSlider.value = CameraTarget.Offset.x;
         PosYSlider.value = CameraTarget.Offset.y;
@@ -99,9 +101,9 @@ public class CameraEditBehaviour : MonoBehaviour
 
 
 
-        // Setting the slider values above fires their change events. Because this flag is still
-        // false, those events return early instead of overwriting the loaded settings one axis at
-        // a time.
+        // Setting the slider values above fires their change events. Because this flag is false
+        // until here, those events return early instead of overwriting the loaded settings one
+        // axis at a time.
         isInitialized = true;
     }
 

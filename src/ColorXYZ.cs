@@ -4,7 +4,7 @@ using UnityEngine;
 /// XYZ colour whose components are clamped to the D65 white point range: X 0..0.9505, Y 0..1, Z
 /// 0..1.089; Alpha is not clamped.
 /// </summary>
-public class ColorXYZ : MonoBehaviour
+public class ColorXYZ
 {
 	public static readonly ColorXYZ D65 = new ColorXYZ (0.9505f, 1.0000f, 1.0890f);
 
@@ -57,7 +57,7 @@ public class ColorXYZ : MonoBehaviour
 	public bool Equals (ColorXYZ other)
 	{
 		// Exact comparison that includes Alpha, unlike == and != which ignore Alpha.
-		return (this.X.Equals (other.X) && this.Y.Equals (other.Y) && this.Z.Equals (other.Z) && this.Alpha.Equals (other.Alpha));
+		return (!ReferenceEquals (other, null) && this.X.Equals (other.X) && this.Y.Equals (other.Y) && this.Z.Equals (other.Z) && this.Alpha.Equals (other.Alpha));
 	}
 
 	public override bool Equals (object other)
@@ -70,15 +70,19 @@ public class ColorXYZ : MonoBehaviour
 
 	/// <summary>
 	/// Tolerance of 0.01 per channel, ignoring Alpha; a difference of exactly 0.01 makes both ==
-	/// and != false.
+	/// and != false. A null colour equals only null.
 	/// </summary>
 	public static bool operator== (ColorXYZ @this, ColorXYZ other)
 	{
+		if (ReferenceEquals (@this, null) || ReferenceEquals (other, null))
+			return ReferenceEquals (@this, other);
 		return (Mathf.Abs (@this.X - other.X) < 0.01f && Mathf.Abs (@this.Y - other.Y) < 0.01f && Mathf.Abs (@this.Z - other.Z) < 0.01f);
 	}
 
 	public static bool operator!= (ColorXYZ @this, ColorXYZ other)
 	{
+		if (ReferenceEquals (@this, null) || ReferenceEquals (other, null))
+			return !ReferenceEquals (@this, other);
 		return (Mathf.Abs (@this.X - other.X) > 0.01f || Mathf.Abs (@this.Y - other.Y) > 0.01f || Mathf.Abs (@this.Z - other.Z) > 0.01f);
 	}
 

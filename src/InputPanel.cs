@@ -94,7 +94,7 @@ public class InputPanel : WooPanel
 		Vector3 inputPosition = Input.mousePosition;
 
 		// With touches present, the finger matching previousFingerId wins, otherwise the first
-		// touch; with none, the mouse position is used.
+		// touch, and the finger read is remembered; with none, the mouse position is used.
 		if (Input.touchCount > 0)
 		{
 			bool isPreviousFingerInput = Input.touches.Any(el => el.fingerId == previousFingerId);
@@ -105,6 +105,8 @@ public class InputPanel : WooPanel
 			{
 				touch = Input.touches.First(el => el.fingerId == previousFingerId);
 			}
+
+			previousFingerId = touch.fingerId;
 
 			inputPosition = touch.position;
 		}

@@ -67,7 +67,10 @@ public class LevelManager : Singleton<LevelManager>
 		}
 	}
 	public int LevelDifferenceInProgressRequirement => NextLevelProgressRequirement.Value.FromLevel - CurrentLevelProgressRequirement.FromLevel;
-	public float ProgressionToNextProgressRequirementsRatio => (Level - CurrentLevelProgressRequirement.FromLevel) / (float)(LevelDifferenceInProgressRequirement);
+	/// <summary>
+	/// 1 within the last requirement, which has no next one to progress to.
+	/// </summary>
+	public float ProgressionToNextProgressRequirementsRatio => LevelDifferenceInProgressRequirement == 0 ? 1f : (Level - CurrentLevelProgressRequirement.FromLevel) / (float)(LevelDifferenceInProgressRequirement);
 
 	/// <summary>
 	/// Negative or zero once the current level's requirement is met.

@@ -11,7 +11,7 @@ public class Processor
 {
 	public static void RunCommand (string predicate, string command, string args, bool debug = false)
 	{
-		Process proc = new Process ();
+		using Process proc = new Process ();
 		ProcessStartInfo procStartInfo = new ProcessStartInfo (predicate, command + " " + args) {
 			UseShellExecute = false,
 			CreateNoWindow = false,
@@ -24,12 +24,12 @@ public class Processor
 
 		if (debug) {
 			using (StreamReader reader = proc.StandardOutput) {
-				// Error is read fully before output; a child that fills its output buffer first
-				// can stall this read.
-				var error = proc.StandardError.ReadToEnd ();
+				// Error is read in the background while output is read, so a child that fills
+				// either buffer first does not stall.
+				var error = proc.StandardError.ReadToEndAsync ();
 				var output = reader.ReadToEnd ();
 			
-				Console.WriteLine ("Errors: " + error);
+				Console.WriteLine ("Errors: " + error.Result);
 				Console.WriteLine ("Console: " + output);
 				Console.ReadLine ();
 			}

@@ -55,10 +55,10 @@ public class Singleton<T> : MonoBehaviour where T : MonoBehaviour
         }
     }
 
-    protected virtual void OnDestroy()
+    protected virtual void OnApplicationQuit()
     {
-        // Any singleton being destroyed sets this static flag, which is shared by every T. From
-        // then on Instance returns null.
+        // Set when the application quits, not when a duplicate or a scene's instance is destroyed.
+        // From then on Instance returns null for this T.
         isApplicationQuitting = true;
     }
 

@@ -103,9 +103,8 @@ public class Skin : ScriptableObject
 
             //Color 
             GradientColorKey[] colorKeys = new GradientColorKey[6];
-            // The first key samples time 0. The loop below produces times (j+1)/6, so with 6 keys
-            // they run 2/6, 3/6, 4/6, 5/6, 6/6, 7/6. Time 1/6 is never sampled, and the last key
-            // falls past 1.
+            // The first key samples time 0. The loop below produces times j/5, so the 6 keys run
+            // evenly from 0 to 1.
             colorKeys[0].color = Color.LerpUnclamped(
                 left.Gradients[i].Gradient.Evaluate(0),
                 right.Gradients[i].Gradient.Evaluate(0),
@@ -113,7 +112,7 @@ public class Skin : ScriptableObject
 
             for (int j = 1; j < colorKeys.Length; j++)
             {
-                float time = (j + 1f) / (colorKeys.Length);
+                float time = j / (colorKeys.Length - 1f);
 
                 colorKeys[j].color = Color.LerpUnclamped(
                     left.Gradients[i].Gradient.Evaluate(time),

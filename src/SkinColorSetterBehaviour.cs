@@ -28,8 +28,8 @@ public class SkinColorSetterBehaviour : MonoBehaviour
     {
         get
         {
-            // Instance is null once any singleton has been destroyed, so this falls back to a
-            // scene search.
+            // Instance is null once the application is quitting, so this falls back to a scene
+            // search.
             SkinsManager skinsManager = Singleton<SkinsManager>.Instance;
 
             if (skinsManager == null)
@@ -78,15 +78,15 @@ public class SkinColorSetterBehaviour : MonoBehaviour
 
         materialKey = baseMaterialId + materialKey;
 
-        // A cached entry with a different shader is not reused. Adding under the same key would
-        // then throw, because the key already exists.
+        // A cached entry with a different shader is not reused; the new copy replaces it under
+        // the same key.
         if (SharedMaterialsDictionary.ContainsKey(materialKey) &&
            SharedMaterialsDictionary[materialKey].shader == materialBase.shader)
             return SharedMaterialsDictionary[materialKey];
 
         Material material = new Material(materialBase);
 
-        SharedMaterialsDictionary.Add(materialKey, material);
+        SharedMaterialsDictionary[materialKey] = material;
 
         return SharedMaterialsDictionary[materialKey];
     }

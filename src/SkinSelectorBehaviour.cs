@@ -12,11 +12,17 @@ public class SkinSelectorBehaviour : MonoBehaviour
     }
 
     /// <summary>
-    /// The listener is added on every enable and never removed, so re-enabling adds repeat calls.
+    /// The listener is added on every enable and removed on disable.
     /// </summary>
     private void OnEnable()
     {
         Singleton<SkinsManager>.Instance.OnSkinChange.AddListener(OnSkinChange);
+    }
+
+    private void OnDisable()
+    {
+        if (Singleton<SkinsManager>.Instance != null)
+            Singleton<SkinsManager>.Instance.OnSkinChange.RemoveListener(OnSkinChange);
     }
 
     private void OnSkinChange(Skin skin)

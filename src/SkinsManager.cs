@@ -165,12 +165,14 @@ public class SkinsManager : Singleton<SkinsManager>
 
     private void OnEnable()
     {
-        // A lambda is registered here, so it cannot be removed with RemoveListener.
-        Singleton<LevelManager>.Instance.OnLevelChange.AddListener(() => ChangeSkin((Singleton<LevelManager>.Instance.Level - 1) % skins.Count));
+        Singleton<LevelManager>.Instance.OnLevelChange.AddListener(OnLevelChange);
     }
+
+    private void OnLevelChange() => ChangeSkin((Singleton<LevelManager>.Instance.Level - 1) % skins.Count);
 
     private void OnDisable()
     {
-
+        if (Singleton<LevelManager>.Instance != null)
+            Singleton<LevelManager>.Instance.OnLevelChange.RemoveListener(OnLevelChange);
     }
 }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -12,8 +13,12 @@ public class SkinsSerializeManager : Singleton<SkinsSerializeManager>
     const string DEFAULT_KEY = "Default";
     #endregion
 
+    private List<Skin> sceneSkins;
+
     private void Awake()
     {
+        sceneSkins = new List<Skin>(Singleton<SkinsManager>.Instance.Skins);
+
         // The very first run captures the skins from the inspector as the defaults. Every run
         // after that reloads them, and custom skins then replace them if any were saved.
         TryToSerializeDefaultSkins();
@@ -108,6 +113,9 @@ public class SkinsSerializeManager : Singleton<SkinsSerializeManager>
         skin.name = "Skin " + index;
 
         JsonUtility.FromJsonOverwrite(skinSerialized, skin);
+
+        // Sprites are saved as ids that hold only for one run, so they come from the scene's skin.
+        skin.Sprites = index < sceneSkins.Count ? sceneSkins[index].Sprites : new List<SkinSprite>();
 
         return skin;
     }

@@ -24,6 +24,7 @@ public class ColorSpaceTests : SceneTest
 
         ColorXYZ near = new ColorXYZ(0.5f, 0.5f, 0.5f), nearToo = new ColorXYZ(0.505f, 0.5f, 0.5f, 0.5f), far = new ColorXYZ(0.52f, 0.5f, 0.5f);
         Assert.Equal((true, false, false, true, false), (near == nearToo, near != nearToo, near.Equals(nearToo), near != far, near.Equals((object)"x")));
+        Assert.Equal((false, true, true, false), (near == null, near != null, (ColorXYZ)null == null, near.Equals((ColorXYZ)null)));
 
         ColorLAB lab = new ColorLAB(50f, 10f, -10f), labNear = new ColorLAB(50.005f, 10f, -10f, 0.5f);
         Assert.Equal((true, false, false), (lab == labNear, lab != labNear, lab.Equals(labNear)));

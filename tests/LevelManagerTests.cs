@@ -40,7 +40,7 @@ public class LevelManagerTests : SceneTest
     }
 
     [Fact]
-    public void ALevelJumpIsKeptAcrossAReloadAndPreviousGoesBackOneLevelAtATime()
+    public void ALevelJumpIsKeptAcrossAReloadPreviousGoesBackOneLevelAtATimeAndTheRatioToTheNextRequirementEndsAtOne()
     {
         NewLevelManager((1, 3f), (2, 5f), (4, 8f)).GoToLevel(5);
 
@@ -52,6 +52,10 @@ public class LevelManagerTests : SceneTest
         Assert.Equal((4, 13f), (levelManager.Level, levelManager.Progress));
         levelManager.GoToPreviousLevel();
         Assert.Equal((3, 8f), (levelManager.Level, levelManager.Progress));
+
+        Assert.Equal(0.5f, levelManager.ProgressionToNextProgressRequirementsRatio);
+        levelManager.GoToNextLevel();
+        Assert.Equal(1f, levelManager.ProgressionToNextProgressRequirementsRatio);
     }
 
     [Fact]

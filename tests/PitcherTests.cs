@@ -1,6 +1,8 @@
+using System;
 using System.Diagnostics;
 using System.IO;
 using System.Text.RegularExpressions;
+using System.Threading.Tasks;
 using HyperCasualInternal;
 using UnityEngine;
 using Xunit;
@@ -51,5 +53,25 @@ public class PitcherTests : SceneTest
 
         Assert.Empty(Directory.GetFiles(folder));
         Directory.Delete(folder, true);
+    }
+
+    [Fact]
+    public void ADebugRunPrintsALargeOutputAndItsErrorsWithoutStalling()
+    {
+        TextWriter console = Console.Out;
+        var printed = new StringWriter();
+        Console.SetOut(printed);
+        Console.SetIn(new StringReader("\n"));
+        try
+        {
+            Task run = Task.Run(() => Processor.RunCommand("sh", "-c", "\"seq 50000; echo fine >&2\"", true));
+            Assert.True(run.Wait(TimeSpan.FromSeconds(30)));
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        Assert.Contains("Errors: fine", printed.ToString());
+        Assert.Contains("\n49999\n50000\n", printed.ToString());
     }
 }

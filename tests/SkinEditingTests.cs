@@ -10,7 +10,7 @@ public class SkinEditingTests : SceneTest
     private static T New<T>() where T : Component => new GameObject(typeof(T).Name).AddComponent<T>();
 
     [Fact]
-    public void PickingColoursEditsSavesAndCancelsAndDoneCloses()
+    public void PickingColoursEditsSavesAndCancelsAndDoneClosesAndADestroyedSelectorNoLongerFollows()
     {
         Add<LevelManager>("Level Manager");
         SkinsManager manager = Add<SkinsManager>("Skins Manager", ("skins", new List<Skin> { NewSkin("Red", Red), NewSkin("Green", Green), NewSkin("Blue", Blue) }));
@@ -59,5 +59,10 @@ public class SkinEditingTests : SceneTest
 
         panel.OnDoneClick();
         Assert.False(panel.gameObject.activeSelf);
+
+        Object.Destroy(selector);
+        EngineHost.Frame(0.1f);
+        manager.ChangeSkin(0);
+        Assert.Equal(2, dropdown.value);
     }
 }

@@ -14,6 +14,7 @@ public class SkinsSerializeManagerTests : SceneTest
         {
             Skin skin = ScriptableObject.CreateInstance<Skin>();
             skin.Colors.Add(new SkinColor(SkinColorType.Primary, colour));
+            skin.Sprites.Add(new SkinSprite(SkinColorType.Primary, new Sprite()));
             return skin;
         }).ToList();
         Add<SkinsManager>("Skins Manager", ("skins", skins));
@@ -52,5 +53,14 @@ public class SkinsSerializeManagerTests : SceneTest
 
         Run(Color.gray);
         Assert.Equal("0 100", Colours());
+    }
+
+    [Fact]
+    public void SpritesComeFromTheScenesSkinsOnTheNextRunNotFromTheLastRunsIds()
+    {
+        Run(Color.black, Color.white);
+
+        Run(Color.gray);
+        Assert.Equal(new[] { true, false }, SkinsManager.Instance.Skins.Select(skin => (bool)skin.GetSprite(SkinColorType.Primary)));
     }
 }
