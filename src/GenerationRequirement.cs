@@ -13,11 +13,11 @@ public class GenerationRequirement
     [SerializeField]
     private GameObject startPrefab;
     [NonSerialized]
-    GenerationObject startPrefabGenertionObject;
+    GenerationObject startPrefabGenerationObject;
     [SerializeField]
     private GameObject finishPrefab;
     [NonSerialized]
-    GenerationObject finishPrefabGenertionObject;
+    GenerationObject finishPrefabGenerationObject;
     [SerializeField]
     private bool isRandomLevelBased;
     [SerializeField]
@@ -28,10 +28,10 @@ public class GenerationRequirement
     public GenerationObject StartPrefab { 
         // Built lazily and cached. A missing prefab falls back to the empty placeholder created in
         // GenerationManager.Awake, so that must have run first.
-        get => startPrefabGenertionObject ??= new(startPrefab == null ? GenerationManager.DefaultEmptyStartPrefab.transform : startPrefab.transform, 1f);
+        get => startPrefabGenerationObject ??= new(startPrefab == null ? GenerationManager.DefaultEmptyStartPrefab.transform : startPrefab.transform, 1f);
     }
     public GenerationObject FinishPrefab { 
-        get => finishPrefabGenertionObject ??= new(finishPrefab == null ? GenerationManager.DefaultEmptyFinishPrefab.transform : finishPrefab.transform, 1f); 
+        get => finishPrefabGenerationObject ??= new(finishPrefab == null ? GenerationManager.DefaultEmptyFinishPrefab.transform : finishPrefab.transform, 1f); 
     }
     public bool IsRandomLevelBased => isRandomLevelBased; 
     public System.Random Random { get; private set; }
