@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 
 public struct ColorLAB {
-    public const float COLOR_COPARISON_EPSILON = 0.01f;
+    public const float COLOR_COMPARISON_EPSILON = 0.01f;
 
     public float L { get; set; }
     public float A { get; set; }
@@ -110,17 +110,17 @@ public struct ColorLAB {
     }
 
     public static bool operator ==(ColorLAB @this, ColorLAB other) {
-        // Only L, A and B are compared, each within COLOR_COPARISON_EPSILON, and Alpha is ignored.
+        // Only L, A and B are compared, each within COLOR_COMPARISON_EPSILON, and Alpha is ignored.
         // Equals compares all four components exactly.
-        return (Mathf.Abs(@this.L - other.L) < COLOR_COPARISON_EPSILON &&
-            Mathf.Abs(@this.A - other.A) < COLOR_COPARISON_EPSILON &&
-            Mathf.Abs(@this.B - other.B) < COLOR_COPARISON_EPSILON);
+        return (Mathf.Abs(@this.L - other.L) < COLOR_COMPARISON_EPSILON &&
+            Mathf.Abs(@this.A - other.A) < COLOR_COMPARISON_EPSILON &&
+            Mathf.Abs(@this.B - other.B) < COLOR_COMPARISON_EPSILON);
     }
 
     public static bool operator !=(ColorLAB @this, ColorLAB other) {
-        return (Mathf.Abs(@this.L - other.L) > COLOR_COPARISON_EPSILON ||
-            Mathf.Abs(@this.A - other.A) > COLOR_COPARISON_EPSILON ||
-            Mathf.Abs(@this.B - other.B) > COLOR_COPARISON_EPSILON);
+        return (Mathf.Abs(@this.L - other.L) > COLOR_COMPARISON_EPSILON ||
+            Mathf.Abs(@this.A - other.A) > COLOR_COMPARISON_EPSILON ||
+            Mathf.Abs(@this.B - other.B) > COLOR_COMPARISON_EPSILON);
     }
 
     /// <summary>
