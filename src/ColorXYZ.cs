@@ -76,14 +76,14 @@ public class ColorXYZ
 	{
 		if (ReferenceEquals (@this, null) || ReferenceEquals (other, null))
 			return ReferenceEquals (@this, other);
-		return (Mathf.Abs (@this.X - other.X) < 0.01f && Mathf.Abs (@this.Y - other.Y) < 0.01f && Mathf.Abs (@this.Z - other.Z) < 0.01f);
+		return (Mathf.Abs (@this.X - other.X) < ColorLAB.COLOR_COMPARISON_EPSILON && Mathf.Abs (@this.Y - other.Y) < ColorLAB.COLOR_COMPARISON_EPSILON && Mathf.Abs (@this.Z - other.Z) < ColorLAB.COLOR_COMPARISON_EPSILON);
 	}
 
 	public static bool operator!= (ColorXYZ @this, ColorXYZ other)
 	{
 		if (ReferenceEquals (@this, null) || ReferenceEquals (other, null))
 			return !ReferenceEquals (@this, other);
-		return (Mathf.Abs (@this.X - other.X) > 0.01f || Mathf.Abs (@this.Y - other.Y) > 0.01f || Mathf.Abs (@this.Z - other.Z) > 0.01f);
+		return (Mathf.Abs (@this.X - other.X) > ColorLAB.COLOR_COMPARISON_EPSILON || Mathf.Abs (@this.Y - other.Y) > ColorLAB.COLOR_COMPARISON_EPSILON || Mathf.Abs (@this.Z - other.Z) > ColorLAB.COLOR_COMPARISON_EPSILON);
 	}
 
 	public static implicit operator Vector4 (ColorXYZ colorXYZ)
