@@ -9,10 +9,10 @@ using UnityEngine;
 /// </summary>
 public class Processor
 {
-	public static void RunCommand (string predicate, string command, string args, bool debug = false)
+	public static void RunCommand (string fileName, string command, string args, bool debug = false)
 	{
 		using Process proc = new Process ();
-		ProcessStartInfo procStartInfo = new ProcessStartInfo (predicate, command + " " + args) {
+		ProcessStartInfo procStartInfo = new ProcessStartInfo (fileName, command + " " + args) {
 			UseShellExecute = false,
 			CreateNoWindow = false,
 			RedirectStandardOutput = true,
