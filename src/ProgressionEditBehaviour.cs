@@ -29,9 +29,9 @@ public class ProgressionEditBehaviour : MonoBehaviour
     public void OnGoToLevelClick()
     {
         // Text that is not a whole number is ignored. The field is cleared either way.
-        if (int.TryParse(LevelInputField.text, out int intValue))
+        if (int.TryParse(LevelInputField.text, out int levelNumber))
         {
-            Singleton<LevelManager>.Instance.GoToLevel(int.Parse(LevelInputField.text)); 
+            Singleton<LevelManager>.Instance.GoToLevel(levelNumber);
         }
         LevelInputField.text = "";
     }
