@@ -22,13 +22,13 @@ public class LeaderboardManager : Singleton<LeaderboardManager>
     private void OnEnable()
     {
         Singleton<GameManager>.Instance.OnGameEnd.AddListener(OnGameEnd);
-        Singleton<GameManager>.Instance.OnGameEnd.AddListener(OnGameAwake);
+        Singleton<GameManager>.Instance.OnGameEnd.AddListener(ReportLevel);
     }
 
     /// <summary>
     /// Runs on the OnGameEnd event and reports the current level under the level leaderboard ID.
     /// </summary>
-    private void OnGameAwake()
+    private void ReportLevel()
     {
         ReportScore(Singleton<LevelManager>.Instance.Level, leaderboardIDLevel);
     }
