@@ -69,9 +69,7 @@ public class GradientEditBehaviour : MonoBehaviour
         Gradient gradient = skinGradient.Gradient;
         // The keys are replaced as a whole array, because Gradient.colorKeys returns a copy.
         GradientColorKey[] colorKeys = gradient.colorKeys;
-        List<GradientColorKey> colorKeysList = colorKeys.ToList();
-        colorKeysList[index] = new GradientColorKey(color, time);
-        colorKeys = colorKeysList.ToArray();
+        colorKeys[index] = new GradientColorKey(color, time);
         gradient.colorKeys = colorKeys;
 
         skinGradient.Gradient = gradient;
