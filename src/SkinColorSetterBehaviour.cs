@@ -191,16 +191,12 @@ public class SkinColorSetterBehaviour : MonoBehaviour
 
         if (targetCamera)
         {
-            Color cameraColor = color;
-
-            targetCamera.backgroundColor = cameraColor;
+            targetCamera.backgroundColor = color;
         }
 
         if (targetSpriteRenderer)
         {
-            Color spriteColor = color;
-
-            targetSpriteRenderer.color = spriteColor;
+            targetSpriteRenderer.color = color;
         }
 
         if (targetParticleSystem)
